@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace AutoUpdater.AutoUpdateHelper
+{
+	public class ConstStr
+	{
+		/// <summary>
+		/// 更新模式
+		/// </summary>
+		public static int UpdateType;
+
+		public static int ExitCode;
+
+		public static string AppBaseDirectory;
+
+		public static string AutoCheckUpdateUrl;
+
+		public static string AutoCheckUpdateBaseUrl;
+
+		public static ApplicationInfo CurrentApplicationInfo;
+
+		public static Version LocalVersion;
+
+		public static Version ServiceVersion;
+
+		public const string XAttributeSkipName = "SkipVersion";
+
+		public static string XSkipFilePath;
+
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static string GetAppName()
+		{
+			string result = "";
+			string executablePath = Application.ExecutablePath;
+			result = Path.GetFileNameWithoutExtension(executablePath);
+			string text = Path.GetExtension(executablePath);
+			return result + text.ToLower();
+		}
+
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static ConstStr()
+		{
+			ExitCode = 0;
+			AppBaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+			AutoCheckUpdateUrl = "";
+			AutoCheckUpdateBaseUrl = "";
+			XSkipFilePath = AppBaseDirectory + "AutoUpdateConfig.xml";
+		}
+	}
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics;
+using System.Security.Permissions;
+using System.Security.AccessControl;
+using System.Security.Principal;
+using System.IO;
+
+namespace AutoUpdater.AutoUpdateHelper
+{
+    public class ProcessHelper
+    {
+        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void StartSkipMain()
+        {
+            string text = ConstStr.AppBaseDirectory + ConstStr.CurrentApplicationInfo.AppFileName;
+            if (File.Exists(text))
+            {
+                Process.Start(text, "1");
+            }
+        }
+
+        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void StartMain()
+        {
+            string text = ConstStr.AppBaseDirectory + ConstStr.CurrentApplicationInfo.AppFileName;
+            if (File.Exists(text))
+            {
+                Process.Start(text, "0");
+            }
+        }
+
+        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool HasOperationPermission(string folder)
+        {
+            bool result;
+            if (Path.IsPathRooted(folder))
+            {
+                Guid guid = Guid.NewGuid();
+                string text = guid.ToString("N");
+                string path = Path.Combine(folder, text);
+                try
+                {
+                    Directory.CreateDirectory(path);
+                    Directory.Delete(path);
+                    result = true;
+                }
+                catch (Exception)
+                {
+                    result = false;
+                }
+                return result;
+            }
+            throw new Exception("必须为绝对路径");
+        }
+
+        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool IsAdministrator()
+        {
+            WindowsIdentity current = WindowsIdentity.GetCurrent();
+            WindowsPrincipal windowsPrincipal = new WindowsPrincipal(current);
+            return windowsPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
+        }
+    }
+}

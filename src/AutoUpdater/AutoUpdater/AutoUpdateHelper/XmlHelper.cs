@@ -1,0 +1,51 @@
+using System;
+using System.Xml.Linq;
+using System.Net;
+using System.IO;
+using System.Xml;
+
+namespace AutoUpdater.AutoUpdateHelper
+{
+    public class XmlHelper
+    {
+        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static XDocument RemoteLoad(string URL)
+        {
+            XDocument result = null;
+            try
+            {
+                WebRequest webRequest = WebRequest.Create(URL);
+                webRequest.Timeout = 10000;
+                webRequest.Proxy = null;
+                XmlReaderSettings settings = new XmlReaderSettings();
+                settings.DtdProcessing = DtdProcessing.Ignore;
+                settings.XmlResolver = null;
+                using (XmlReader reader = XmlReader.Create(webRequest.GetResponse().GetResponseStream(), settings))
+                {
+                    result = XDocument.Load(reader);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return result;
+        }
+
+        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static XDocument LoadFile(string Path)
+        {
+            try
+            {
+                return XDocument.Load(Path);
+            }
+            catch (XmlException)
+            {
+                return null;
+            }
+            catch (Exception ex2)
+            {
+                throw ex2;
+            }
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using System.IO;
+
+namespace AutoUpdater.AutoUpdateHelper
+{
+	public class XmlManifestHelper
+	{
+		public static XDocument xLocalMRoot;
+
+		public static XDocument xServiceMRoot;
+
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static XElement GetaAssembly(XDocument oRoot)
+		{
+			return oRoot.Element(XName.Get("assembly", "urn:schemas-microsoft-com:asm.v1"));
+		}
+
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static string GetVersion(XDocument oRoot)
+		{
+			XElement xElement = GetaAssembly(oRoot).Element(XName.Get("assemblyIdentity", "urn:schemas-microsoft-com:asm.v1"));
+			return xElement?.Attribute("version")?.Value;
+		}
+
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static string GetSkipVersion()
+		{
+			string result = "";
+			if (File.Exists(ConstStr.XSkipFilePath))
+			{
+				XDocument xDocument = XmlHelper.LoadFile(ConstStr.XSkipFilePath);
+				if (xDocument != null)
+				{
+					result = xDocument.Element("SkipVersion")?.Value;
+				}
+			}
+			return result;
+		}
+
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static Dictionary<string, XElement> GetDependencys(XDocument oRoot)
+		{
+			Dictionary<string, XElement> result = new Dictionary<string, XElement>();
+			if (oRoot != null)
+			{
+				XElement[] array = (from x in GetaAssembly(oRoot).Elements(XName.Get("dependency", "urn:schemas-microsoft-com:asm.v2"))
+					select x).ToArray();
+				XElement[] array2 = array;
+				foreach (XElement xElement in array2)
+				{
+					XElement xElement2 = xElement.Element(XName.Get("dependentAssembly", "urn:schemas-microsoft-com:asm.v2"));
+					if (xElement2 != null)
+					{
+						string text = xElement2?.Attribute("codebase")?.Value;
+						if (!string.IsNullOrWhiteSpace(text))
+						{
+							if (result.ContainsKey(text))
+							{
+								result.Remove(text);
+							}
+							result.Add(text, xElement2);
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static Dictionary<string, XElement> GetFiles(XDocument oRoot)
+		{
+			Dictionary<string, XElement> result = new Dictionary<string, XElement>();
+			if (oRoot != null)
+			{
+				XElement[] array = (from x in GetaAssembly(oRoot).Elements(XName.Get("file", "urn:schemas-microsoft-com:asm.v2"))
+					select x).ToArray();
+				XElement[] array2 = array;
+				foreach (XElement xElement in array2)
+				{
+					string text = xElement?.Attribute("name")?.Value;
+					if (!string.IsNullOrWhiteSpace(text))
+					{
+						if (result.ContainsKey(text))
+						{
+							result.Remove(text);
+						}
+						result.Add(text, xElement);
+					}
+				}
+			}
+			return result;
+		}
+	}
+}
