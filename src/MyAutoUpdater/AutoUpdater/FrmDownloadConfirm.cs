@@ -205,12 +205,14 @@ namespace AutoUpdater
                     continue;
                 }
             }
+            _downloadFileKeys.Add(ConstStr.CurrentApplicationInfo.GetManifestName());
             _downloadFileKeys.Remove(ConstStr.GetAppName());
             return listtDowns;
         }
 
         public void AutoUpdateCompleted()
         {
+            UpdaterProgram.DownloadConfirmHandler.FormClosed -= frmUpdate_FormClosed;
             UpdaterProgram.DownloadConfirmHandler.Hide();
             UpdaterProgram.DownloadConfirmHandler.Close();
             UpdaterProgram.DownloadConfirmHandler.Dispose();
@@ -239,8 +241,8 @@ namespace AutoUpdater
                 client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
                 client.DownloadFileCompleted += new AsyncCompletedEventHandler(delegate(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
                 {
-                    _syncEvent.Set();
                     result = e;
+                    _syncEvent.Set();
                 });
                 _syncEvent.Reset();
                 var mapString = ConstStr.CurrentApplicationInfo.MapFileExtensions ? (fileName.EndsWith(".exe")||fileName.EndsWith(".exe") ? "" : ".map") : "";
@@ -537,6 +539,7 @@ namespace AutoUpdater
                     if (client != null)
                     {
                         client.CancelAsync();
+                        _syncEvent.WaitOne();
                         client.Dispose();
                     }
                     //回调文件

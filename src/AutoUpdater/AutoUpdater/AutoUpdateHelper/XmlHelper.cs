@@ -20,6 +20,8 @@ namespace AutoUpdater.AutoUpdateHelper
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.DtdProcessing = DtdProcessing.Ignore;
                 settings.XmlResolver = null;
+                settings.CloseInput = true;
+                settings.IgnoreWhitespace = true;
                 using (XmlReader reader = XmlReader.Create(webRequest.GetResponse().GetResponseStream(), settings))
                 {
                     result = XDocument.Load(reader);
