@@ -193,6 +193,7 @@ namespace AutoUpdater.Tests
             }
             catch (Exception)
             {
+                // the updater stopped the download
             }
         }
 
