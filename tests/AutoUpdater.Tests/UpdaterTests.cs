@@ -114,15 +114,24 @@ namespace AutoUpdater.Tests
             }
         }
 
-        [Fact]
-        public void AFileMissingOnTheServerRestoresTheBackup()
+        [Theory]
+        [InlineData("New.txt")]
+        [InlineData("SampleApp.exe.manifest")] // the last file fetched
+        public void AFileMissingOnTheServerRestoresTheBackup(string missing)
         {
             using (var sample = new Sample())
             {
-                File.Delete(Path.Combine(sample.AppFiles, "New.txt"));
                 string caption = null;
                 Assert.Equal(0, sample.Run("1",
-                    f => f is DownloadConfirm && Sample.Click(f, "qd_btn"),
+                    f =>
+                    {
+                        if (!(f is DownloadConfirm))
+                        {
+                            return false;
+                        }
+                        File.Delete(Path.Combine(sample.AppFiles, missing));
+                        return Sample.Click(f, "qd_btn");
+                    },
                     f => Sample.Answer(f, DialogResult.OK) && (caption = f.Text) != null));
                 Assert.Equal("提示", caption);
                 Assert.Contains("SampleApp.exe", sample.Requests);
@@ -168,7 +177,7 @@ namespace AutoUpdater.Tests
             using (var sample = new Sample())
             {
                 string deployment = Path.Combine(sample.Server, "SampleApp.application");
-                File.WriteAllText(deployment, File.ReadAllText(deployment).Replace("<deployment ", "<deployment compatibleFrameworks=\"XmlAttribute\" "));
+                File.WriteAllText(deployment, File.ReadAllText(deployment).Replace("<deployment ", "<deployment mapFileExtensions=\"true\" "));
                 foreach (string file in Directory.GetFiles(sample.AppFiles))
                 {
                     if (!file.EndsWith(".exe"))

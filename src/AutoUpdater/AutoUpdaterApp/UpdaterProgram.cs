@@ -58,7 +58,14 @@ namespace AutoUpdaterApp
 					{
 						procStartInfo.Arguments = string.Join(" ", args);
 					}
-					System.Diagnostics.Process.Start(procStartInfo);
+					try
+					{
+						System.Diagnostics.Process.Start(procStartInfo);
+					}
+					catch (System.ComponentModel.Win32Exception)
+					{
+						return 1;
+					}
 					Application.Exit();
 					return 0;
 				}

@@ -101,11 +101,12 @@ namespace AutoUpdater
             var current = 0; 
             string msg_01 = "This remote name could not be resolved";//域名解析失败
             var clientDownFileErrorCount = 0;
+            System.ComponentModel.AsyncCompletedEventArgs result = null;
             foreach (var item in list)
             {
                 current++;
                 this.UpdateFileLabel(current, total);
-                var result = GetDownFile(item);
+                result = GetDownFile(item);
                 if (result != null && result.Error != null)
                 {
                     if (msg_01.Equals(result.Error.Message))
@@ -127,8 +128,12 @@ namespace AutoUpdater
 
             }
             _isdoingWork = false;
-            if (clientDownFileErrorCount == total)
+            if (clientDownFileErrorCount > 0)
             {
+                if (CopyToAppFiles())
+                {
+                    ClearCacheFiles();
+                }
                 MessageBox.Show("远端资源不可用,推荐下载客户端作为更新工具完成更新", "远端解析错误");
                 this.Invoke(new Action(() =>
                 {
@@ -137,7 +142,7 @@ namespace AutoUpdater
                 return;
 
             }
-            if (total == current)
+            if (total == current && (result == null || result.Error == null))
             {
                 CopyFile();
                 ClearCacheFiles();
@@ -247,13 +252,21 @@ namespace AutoUpdater
                 _syncEvent.Reset();
                 var mapString = ConstStr.CurrentApplicationInfo.MapFileExtensions ? (fileName.EndsWith(".exe")||fileName.EndsWith(".exe") ? "" : ".map") : "";
                 string _downpath = ConstStr.AutoCheckUpdateBaseUrl + ConstStr.CurrentApplicationInfo.GetCurrentDirectory() + fileName+ mapString;
-                string _savepath = Path.Combine(ConstStr.AppBaseDirectory, fileName);
-                string _saveDirectory = Path.GetDirectoryName(_savepath);
-                if (!Directory.Exists(_saveDirectory))
+                try
                 {
-                    Directory.CreateDirectory(_saveDirectory);
+                    string _savepath = Path.Combine(ConstStr.AppBaseDirectory, fileName);
+                    string _saveDirectory = Path.GetDirectoryName(_savepath);
+                    if (!Directory.Exists(_saveDirectory))
+                    {
+                        Directory.CreateDirectory(_saveDirectory);
+                    }
+                    client.DownloadFileAsync(new Uri(_downpath), _savepath);
                 }
-                client.DownloadFileAsync(new Uri(_downpath), _savepath);
+                catch (Exception ex)
+                {
+                    result = new System.ComponentModel.AsyncCompletedEventArgs(ex, false, null);
+                    _syncEvent.Set();
+                }
                 _syncEvent.WaitOne();
                 client.Dispose();
                 client = null;

@@ -164,8 +164,8 @@ namespace AutoUpdater.AutoUpdateHelper
                     appManifestFile = dependentAssembly.Attribute("codebase")?.Value;
                 }
                 string appStartFileName = dependentIdentity?.Attribute("name")?.Value;
-                XAttribute xAttribute = deployment?.Attribute("compatibleFrameworks");
-                bool appMapFileExtensions = xAttribute != null && "XmlAttribute".Equals(xAttribute.Value);
+                XAttribute xAttribute = deployment?.Attribute("mapFileExtensions");
+                bool appMapFileExtensions = xAttribute != null && "true".Equals(xAttribute.Value);
                 result = new ApplicationInfo
                 {
                     Version = appVersion,
