@@ -17,7 +17,6 @@ namespace AutoUpdaterApp
 		/// <summary>
 		/// 应用程序的主入口点。
 		/// </summary>
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[STAThread]
 		private static int Main(string[] args)
 		{

@@ -24,12 +24,10 @@ namespace AutoUpdater.AutoUpdateHelper
         /// </summary>
         public string Name
         {
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return name;
             }
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 name = value;
@@ -41,12 +39,10 @@ namespace AutoUpdater.AutoUpdateHelper
         /// </summary>
         public string Publisher
         {
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return publisher;
             }
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 publisher = value;
@@ -58,12 +54,10 @@ namespace AutoUpdater.AutoUpdateHelper
         /// </summary>
         public string Version
         {
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return version;
             }
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 version = value;
@@ -75,12 +69,10 @@ namespace AutoUpdater.AutoUpdateHelper
         /// </summary>
         public string Explain
         {
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return explain;
             }
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 explain = value;
@@ -92,12 +84,10 @@ namespace AutoUpdater.AutoUpdateHelper
         /// </summary>
         public string ManifestFile
         {
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return manifestFile;
             }
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 manifestFile = value;
@@ -109,12 +99,10 @@ namespace AutoUpdater.AutoUpdateHelper
         /// </summary>
         public string AppFileName
         {
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return appFileName;
             }
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 appFileName = value;
@@ -126,19 +114,16 @@ namespace AutoUpdater.AutoUpdateHelper
         /// </summary>
         public bool MapFileExtensions
         {
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return mapFileExtensions;
             }
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 mapFileExtensions = value;
             }
         }
 
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static ApplicationInfo Load(XDocument oRoot)
         {
             ApplicationInfo result = null;
@@ -180,7 +165,6 @@ namespace AutoUpdater.AutoUpdateHelper
             return result;
         }
 
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetManifestName()
         {
             string result = "";
@@ -192,7 +176,6 @@ namespace AutoUpdater.AutoUpdateHelper
             return result;
         }
 
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetCurrentDirectory()
         {
             string result = "";

@@ -29,7 +29,6 @@ namespace AutoUpdater.AutoUpdateHelper
 
 		public static string XSkipFilePath;
 
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string GetAppName()
 		{
 			string result = "";
@@ -39,7 +38,6 @@ namespace AutoUpdater.AutoUpdateHelper
 			return result + text.ToLower();
 		}
 
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		static ConstStr()
 		{
 			ExitCode = 0;

@@ -9,7 +9,6 @@ namespace AutoUpdater.AutoUpdateHelper
 {
     public class ProcessHelper
     {
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void StartSkipMain()
         {
             string text = ConstStr.AppBaseDirectory + ConstStr.CurrentApplicationInfo.AppFileName;
@@ -19,7 +18,6 @@ namespace AutoUpdater.AutoUpdateHelper
             }
         }
 
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void StartMain()
         {
             string text = ConstStr.AppBaseDirectory + ConstStr.CurrentApplicationInfo.AppFileName;
@@ -29,7 +27,6 @@ namespace AutoUpdater.AutoUpdateHelper
             }
         }
 
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool HasOperationPermission(string folder)
         {
             bool result;
@@ -53,7 +50,6 @@ namespace AutoUpdater.AutoUpdateHelper
             throw new Exception("必须为绝对路径");
         }
 
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool IsAdministrator()
         {
             WindowsIdentity current = WindowsIdentity.GetCurrent();

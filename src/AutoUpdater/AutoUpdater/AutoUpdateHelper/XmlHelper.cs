@@ -8,7 +8,6 @@ namespace AutoUpdater.AutoUpdateHelper
 {
     public class XmlHelper
     {
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static XDocument RemoteLoad(string URL)
         {
             XDocument result = null;
@@ -33,7 +32,6 @@ namespace AutoUpdater.AutoUpdateHelper
             return result;
         }
 
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static XDocument LoadFile(string Path)
         {
             try

@@ -12,20 +12,17 @@ namespace AutoUpdater.AutoUpdateHelper
 
 		public static XDocument xServiceMRoot;
 
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static XElement GetaAssembly(XDocument oRoot)
 		{
 			return oRoot.Element(XName.Get("assembly", "urn:schemas-microsoft-com:asm.v1"));
 		}
 
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string GetVersion(XDocument oRoot)
 		{
 			XElement xElement = GetaAssembly(oRoot).Element(XName.Get("assemblyIdentity", "urn:schemas-microsoft-com:asm.v1"));
 			return xElement?.Attribute("version")?.Value;
 		}
 
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static string GetSkipVersion()
 		{
 			string result = "";
@@ -40,7 +37,6 @@ namespace AutoUpdater.AutoUpdateHelper
 			return result;
 		}
 
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static Dictionary<string, XElement> GetDependencys(XDocument oRoot)
 		{
 			Dictionary<string, XElement> result = new Dictionary<string, XElement>();
@@ -69,7 +65,6 @@ namespace AutoUpdater.AutoUpdateHelper
 			return result;
 		}
 
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static Dictionary<string, XElement> GetFiles(XDocument oRoot)
 		{
 			Dictionary<string, XElement> result = new Dictionary<string, XElement>();

@@ -12,7 +12,6 @@ namespace AutoUpdater.Properties
 
 		private static global::System.Globalization.CultureInfo resourceCulture;
 
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal Resources()
 		{
 		}
@@ -23,7 +22,6 @@ namespace AutoUpdater.Properties
 		[global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
 		internal static global::System.Resources.ResourceManager ResourceManager
 		{
-			[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get
 			{
 				if (object.ReferenceEquals(resourceMan, null))
@@ -42,12 +40,10 @@ namespace AutoUpdater.Properties
 		[global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
 		internal static global::System.Globalization.CultureInfo Culture
 		{
-			[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get
 			{
 				return resourceCulture;
 			}
-			[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			set
 			{
 				resourceCulture = value;
@@ -57,8 +53,6 @@ namespace AutoUpdater.Properties
 		/// <summary>
 		///   查找 System.Drawing.Bitmap 类型的本地化资源。
 		/// </summary>
-		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		[global::System.Runtime.CompilerServices.SpecialNameAttribute()]
 		internal static global::System.Drawing.Bitmap GetIcon()
 		{
 			object obj = ResourceManager.GetObject("toolbarImage", resourceCulture);

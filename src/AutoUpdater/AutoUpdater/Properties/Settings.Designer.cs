@@ -8,7 +8,6 @@ namespace AutoUpdater.Properties
 
 		public static Settings Default
 		{
-			[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get
 			{
 				return defaultInstance;
