@@ -485,10 +485,10 @@ namespace AutoUpdater
                 if (File.Exists(ConstStr.XSkipFilePath))
                 {
                     document = XmlHelper.LoadFile(ConstStr.XSkipFilePath);
-                    xv = document.Element("SkipVersion");
+                    xv = document.Element(ConstStr.XAttributeSkipName);
                     if (xv == null)
                     {
-                        xv = new XElement("SkipVersion");
+                        xv = new XElement(ConstStr.XAttributeSkipName);
                         document.Add(xv);
                     }
 
@@ -496,7 +496,7 @@ namespace AutoUpdater
                 else
                 {
                     document = new XDocument();
-                    xv = new XElement("SkipVersion");
+                    xv = new XElement(ConstStr.XAttributeSkipName);
                     document.Add(xv);
 
                 }

@@ -129,16 +129,16 @@ namespace AutoUpdater.AutoUpdateHelper
             ApplicationInfo result = null;
             if (oRoot != null)
             {
-                XElement assembly = oRoot.Element(XName.Get("assembly", "urn:schemas-microsoft-com:asm.v1"));
-                XElement assemblyIdentity = assembly.Element(XName.Get("assemblyIdentity", "urn:schemas-microsoft-com:asm.v1"));
-                XElement description = assembly.Element(XName.Get("description", "urn:schemas-microsoft-com:asm.v1"));
-                XElement deployment = assembly.Element(XName.Get("deployment", "urn:schemas-microsoft-com:asm.v2"));
-                XElement dependentAssembly = assembly.Element(XName.Get("dependency", "urn:schemas-microsoft-com:asm.v2")).Element(XName.Get("dependentAssembly", "urn:schemas-microsoft-com:asm.v2"));
-                XElement dependentIdentity = dependentAssembly.Element(XName.Get("assemblyIdentity", "urn:schemas-microsoft-com:asm.v2"));
+                XElement assembly = oRoot.Element(XName.Get("assembly", XmlNamespace.AssemblyV1Namespace));
+                XElement assemblyIdentity = assembly.Element(XName.Get("assemblyIdentity", XmlNamespace.AssemblyV1Namespace));
+                XElement description = assembly.Element(XName.Get("description", XmlNamespace.AssemblyV1Namespace));
+                XElement deployment = assembly.Element(XName.Get("deployment", XmlNamespace.AssemblyV2Namespace));
+                XElement dependentAssembly = assembly.Element(XName.Get("dependency", XmlNamespace.AssemblyV2Namespace)).Element(XName.Get("dependentAssembly", XmlNamespace.AssemblyV2Namespace));
+                XElement dependentIdentity = dependentAssembly.Element(XName.Get("assemblyIdentity", XmlNamespace.AssemblyV2Namespace));
                 string appVersion = assemblyIdentity?.Attribute("version")?.Value;
-                string appName = description?.Attribute(XName.Get("name", "urn:schemas-microsoft-com:asm.v2"))?.Value;
-                string appPublisher = description?.Attribute(XName.Get("publicKeyToken", "urn:schemas-microsoft-com:asm.v2"))?.Value;
-                string appExplain = description?.Attribute(XName.Get("asmv2", "urn:schemas-microsoft-com:asm.v2"))?.Value;
+                string appName = description?.Attribute(XName.Get("name", XmlNamespace.AssemblyV2Namespace))?.Value;
+                string appPublisher = description?.Attribute(XName.Get("publicKeyToken", XmlNamespace.AssemblyV2Namespace))?.Value;
+                string appExplain = description?.Attribute(XName.Get("asmv2", XmlNamespace.AssemblyV2Namespace))?.Value;
                 string appManifestFile;
                 if (dependentAssembly == null)
                 {

@@ -14,12 +14,12 @@ namespace AutoUpdater.AutoUpdateHelper
 
 		public static XElement GetaAssembly(XDocument oRoot)
 		{
-			return oRoot.Element(XName.Get("assembly", "urn:schemas-microsoft-com:asm.v1"));
+			return oRoot.Element(XName.Get("assembly", XmlNamespace.AssemblyV1Namespace));
 		}
 
 		public static string GetVersion(XDocument oRoot)
 		{
-			XElement xElement = GetaAssembly(oRoot).Element(XName.Get("assemblyIdentity", "urn:schemas-microsoft-com:asm.v1"));
+			XElement xElement = GetaAssembly(oRoot).Element(XName.Get("assemblyIdentity", XmlNamespace.AssemblyV1Namespace));
 			return xElement?.Attribute("version")?.Value;
 		}
 
@@ -31,7 +31,7 @@ namespace AutoUpdater.AutoUpdateHelper
 				XDocument xDocument = XmlHelper.LoadFile(ConstStr.XSkipFilePath);
 				if (xDocument != null)
 				{
-					result = xDocument.Element("SkipVersion")?.Value;
+					result = xDocument.Element(ConstStr.XAttributeSkipName)?.Value;
 				}
 			}
 			return result;
@@ -42,12 +42,12 @@ namespace AutoUpdater.AutoUpdateHelper
 			Dictionary<string, XElement> result = new Dictionary<string, XElement>();
 			if (oRoot != null)
 			{
-				XElement[] array = (from x in GetaAssembly(oRoot).Elements(XName.Get("dependency", "urn:schemas-microsoft-com:asm.v2"))
+				XElement[] array = (from x in GetaAssembly(oRoot).Elements(XName.Get("dependency", XmlNamespace.AssemblyV2Namespace))
 					select x).ToArray();
 				XElement[] array2 = array;
 				foreach (XElement xElement in array2)
 				{
-					XElement xElement2 = xElement.Element(XName.Get("dependentAssembly", "urn:schemas-microsoft-com:asm.v2"));
+					XElement xElement2 = xElement.Element(XName.Get("dependentAssembly", XmlNamespace.AssemblyV2Namespace));
 					if (xElement2 != null)
 					{
 						string text = xElement2?.Attribute("codebase")?.Value;
@@ -70,7 +70,7 @@ namespace AutoUpdater.AutoUpdateHelper
 			Dictionary<string, XElement> result = new Dictionary<string, XElement>();
 			if (oRoot != null)
 			{
-				XElement[] array = (from x in GetaAssembly(oRoot).Elements(XName.Get("file", "urn:schemas-microsoft-com:asm.v2"))
+				XElement[] array = (from x in GetaAssembly(oRoot).Elements(XName.Get("file", XmlNamespace.AssemblyV2Namespace))
 					select x).ToArray();
 				XElement[] array2 = array;
 				foreach (XElement xElement in array2)
