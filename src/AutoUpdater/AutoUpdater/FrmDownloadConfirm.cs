@@ -250,7 +250,7 @@ namespace AutoUpdater
                     _syncEvent.Set();
                 });
                 _syncEvent.Reset();
-                var mapString = ConstStr.CurrentApplicationInfo.MapFileExtensions ? (fileName.EndsWith(".exe")||fileName.EndsWith(".exe") ? "" : ".map") : "";
+                var mapString = ConstStr.CurrentApplicationInfo.MapFileExtensions ? (fileName.EndsWith(".exe") ? "" : ".map") : "";
                 string _downpath = ConstStr.AutoCheckUpdateBaseUrl + ConstStr.CurrentApplicationInfo.GetCurrentDirectory() + fileName+ mapString;
                 try
                 {

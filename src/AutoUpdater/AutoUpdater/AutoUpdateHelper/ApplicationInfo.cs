@@ -139,15 +139,7 @@ namespace AutoUpdater.AutoUpdateHelper
                 string appName = description?.Attribute(XName.Get("name", XmlNamespace.AssemblyV2Namespace))?.Value;
                 string appPublisher = description?.Attribute(XName.Get("publicKeyToken", XmlNamespace.AssemblyV2Namespace))?.Value;
                 string appExplain = description?.Attribute(XName.Get("asmv2", XmlNamespace.AssemblyV2Namespace))?.Value;
-                string appManifestFile;
-                if (dependentAssembly == null)
-                {
-                    appManifestFile = null;
-                }
-                else
-                {
-                    appManifestFile = dependentAssembly.Attribute("codebase")?.Value;
-                }
+                string appManifestFile = dependentAssembly?.Attribute("codebase")?.Value;
                 string appStartFileName = dependentIdentity?.Attribute("name")?.Value;
                 XAttribute xAttribute = deployment?.Attribute("mapFileExtensions");
                 bool appMapFileExtensions = xAttribute != null && "true".Equals(xAttribute.Value);

@@ -31,11 +31,8 @@ namespace AutoUpdater.AutoUpdateHelper
 
 		public static string GetAppName()
 		{
-			string result = "";
 			string executablePath = Application.ExecutablePath;
-			result = Path.GetFileNameWithoutExtension(executablePath);
-			string text = Path.GetExtension(executablePath);
-			return result + text.ToLower();
+			return Path.GetFileNameWithoutExtension(executablePath) + Path.GetExtension(executablePath).ToLower();
 		}
 
 		static ConstStr()

@@ -32,9 +32,7 @@ namespace AutoUpdater.AutoUpdateHelper
             bool result;
             if (Path.IsPathRooted(folder))
             {
-                Guid guid = Guid.NewGuid();
-                string text = guid.ToString("N");
-                string path = Path.Combine(folder, text);
+                string path = Path.Combine(folder, Guid.NewGuid().ToString("N"));
                 try
                 {
                     Directory.CreateDirectory(path);

@@ -42,10 +42,6 @@ namespace AutoUpdater.AutoUpdateHelper
             {
                 return null;
             }
-            catch (Exception ex2)
-            {
-                throw ex2;
-            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Xml.Linq;
 using System.IO;
 
@@ -42,10 +41,7 @@ namespace AutoUpdater.AutoUpdateHelper
 			Dictionary<string, XElement> result = new Dictionary<string, XElement>();
 			if (oRoot != null)
 			{
-				XElement[] array = (from x in GetaAssembly(oRoot).Elements(XName.Get("dependency", XmlNamespace.AssemblyV2Namespace))
-					select x).ToArray();
-				XElement[] array2 = array;
-				foreach (XElement xElement in array2)
+				foreach (XElement xElement in GetaAssembly(oRoot).Elements(XName.Get("dependency", XmlNamespace.AssemblyV2Namespace)))
 				{
 					XElement xElement2 = xElement.Element(XName.Get("dependentAssembly", XmlNamespace.AssemblyV2Namespace));
 					if (xElement2 != null)
@@ -70,10 +66,7 @@ namespace AutoUpdater.AutoUpdateHelper
 			Dictionary<string, XElement> result = new Dictionary<string, XElement>();
 			if (oRoot != null)
 			{
-				XElement[] array = (from x in GetaAssembly(oRoot).Elements(XName.Get("file", XmlNamespace.AssemblyV2Namespace))
-					select x).ToArray();
-				XElement[] array2 = array;
-				foreach (XElement xElement in array2)
+				foreach (XElement xElement in GetaAssembly(oRoot).Elements(XName.Get("file", XmlNamespace.AssemblyV2Namespace)))
 				{
 					string text = xElement?.Attribute("name")?.Value;
 					if (!string.IsNullOrWhiteSpace(text))
