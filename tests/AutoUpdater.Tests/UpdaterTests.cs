@@ -74,7 +74,7 @@ namespace AutoUpdater.Tests
             using (var sample = new Sample())
             {
                 string title = null;
-                Assert.Equal(0, sample.Run("1", f => f is DownloadConfirm && (title = f.Text) != null && Sample.Click(f, "afile_btn")));
+                Assert.Equal(0, sample.Run("1", f => f is DownloadConfirm && (title = f.Text) != null && Sample.Click(f, "noButton")));
                 Assert.Equal("系统更新-SampleApp", title);
                 Assert.Equal(new[] { "SampleApp.application", "SampleApp.exe.manifest" }, sample.Requests);
                 Assert.Equal(new[] { "SampleApp 1.0.0.0 started with 1" }, sample.Log());
@@ -87,7 +87,7 @@ namespace AutoUpdater.Tests
         {
             using (var sample = new Sample())
             {
-                Assert.Equal(0, sample.Run("1", f => f is DownloadConfirm && Sample.Click(f, "ql_btn")));
+                Assert.Equal(0, sample.Run("1", f => f is DownloadConfirm && Sample.Click(f, "skipButton")));
                 Assert.Equal("1.0.0.1", XDocument.Load(Path.Combine(sample.Install, "AutoUpdateConfig.xml")).Root.Value);
                 Assert.Equal(0, sample.Run("1"));
                 Assert.Null(UpdaterProgram.DownloadConfirmHandler);
@@ -102,8 +102,8 @@ namespace AutoUpdater.Tests
             using (var sample = new Sample())
             {
                 Assert.Equal(0, sample.Run("1",
-                    f => f is DownloadConfirm && Sample.Click(f, "qd_btn"),
-                    f => f is Completed && Sample.Click(f, "ok_btn")));
+                    f => f is DownloadConfirm && Sample.Click(f, "yesButton"),
+                    f => f is Completed && Sample.Click(f, "okButton")));
                 AssertInstallAt1001(sample);
                 Assert.DoesNotContain("Shared.txt", sample.Requests);
                 Assert.Equal(new[] { "SampleApp 1.0.0.1 started with 0" }, sample.Log());
@@ -130,7 +130,7 @@ namespace AutoUpdater.Tests
                             return false;
                         }
                         File.Delete(Path.Combine(sample.AppFiles, missing));
-                        return Sample.Click(f, "qd_btn");
+                        return Sample.Click(f, "yesButton");
                     },
                     f => Sample.Answer(f, DialogResult.OK) && (caption = f.Text) != null));
                 Assert.Equal("提示", caption);
@@ -150,13 +150,13 @@ namespace AutoUpdater.Tests
                 sample.SlowFile = "SampleApp.exe";
                 var steps = new List<Func<Form, bool>>
                 {
-                    f => f is DownloadConfirm && Sample.Click(f, "qd_btn"),
+                    f => f is DownloadConfirm && Sample.Click(f, "yesButton"),
                     f => f is DownloadConfirm && sample.Requests.Contains("SampleApp.exe") && f.BeginInvoke(new Action(f.Close)) != null,
                     f => Sample.Answer(f, stop ? DialogResult.Yes : DialogResult.No),
                 };
                 if (!stop)
                 {
-                    steps.Add(f => f is Completed && Sample.Click(f, "ok_btn"));
+                    steps.Add(f => f is Completed && Sample.Click(f, "okButton"));
                 }
                 Assert.Equal(0, sample.Run("1", steps.ToArray()));
                 if (stop)
@@ -186,8 +186,8 @@ namespace AutoUpdater.Tests
                     }
                 }
                 Assert.Equal(0, sample.Run("1",
-                    f => f is DownloadConfirm && Sample.Click(f, "qd_btn"),
-                    f => f is Completed && Sample.Click(f, "ok_btn")));
+                    f => f is DownloadConfirm && Sample.Click(f, "yesButton"),
+                    f => f is Completed && Sample.Click(f, "okButton")));
                 Assert.Equal(new[] { "SampleApp.application", "SampleApp.exe.manifest.map", "SampleApp.exe", "New.txt.map", "SampleApp.exe.manifest.map" }, sample.Requests);
                 Assert.Equal("1.0.0.1", sample.InstalledVersion());
                 Assert.True(File.Exists(Path.Combine(sample.Install, "New.txt")));

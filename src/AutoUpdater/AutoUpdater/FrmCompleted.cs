@@ -18,7 +18,7 @@ namespace AutoUpdater
             this.version_lb.Text = "已更新到版本 " + ConstStr.ServiceVersion;
         }
 
-        private void ok_btn_Click(object sender, EventArgs e)
+        private void okButton_Click(object sender, EventArgs e)
         {
             this.Close();
         }
@@ -37,7 +37,7 @@ namespace AutoUpdater
         private PictureBox logoPictureBox;
         private Label title_lb_1;
         private Label version_lb;
-        private Button ok_btn;
+        private Button okButton;
 
         protected override void Dispose(bool disposing)
         {
@@ -54,7 +54,7 @@ namespace AutoUpdater
             this.logoPictureBox = new PictureBox();
             this.title_lb_1 = new Label();
             this.version_lb = new Label();
-            this.ok_btn = new Button();
+            this.okButton = new Button();
             this.headerPanel.SuspendLayout();
             ((ISupportInitialize)this.logoPictureBox).BeginInit();
             this.SuspendLayout();
@@ -99,23 +99,23 @@ namespace AutoUpdater
             this.version_lb.TabIndex = 1;
             this.version_lb.Text = "";
             // 
-            // ok_btn
+            // okButton
             // 
-            this.ok_btn.Location = new Point(281, 92);
-            this.ok_btn.Name = "ok_btn";
-            this.ok_btn.Size = new Size(83, 23);
-            this.ok_btn.TabIndex = 0;
-            this.ok_btn.Text = "确定";
-            this.ok_btn.UseVisualStyleBackColor = true;
-            this.ok_btn.Click += new EventHandler(this.ok_btn_Click);
+            this.okButton.Location = new Point(281, 92);
+            this.okButton.Name = "okButton";
+            this.okButton.Size = new Size(83, 23);
+            this.okButton.TabIndex = 0;
+            this.okButton.Text = "确定";
+            this.okButton.UseVisualStyleBackColor = true;
+            this.okButton.Click += new EventHandler(this.okButton_Click);
             // 
             // Completed
             // 
-            this.AcceptButton = this.ok_btn;
+            this.AcceptButton = this.okButton;
             this.AutoScaleDimensions = new SizeF(6f, 12f);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(376, 127);
-            this.Controls.Add(this.ok_btn);
+            this.Controls.Add(this.okButton);
             this.Controls.Add(this.headerPanel);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;

@@ -91,7 +91,7 @@ namespace AutoUpdater
             _isdoingWork = true;
             this.Invoke(new Action(() =>
             {
-                this.qd_btn.Enabled = this.afile_btn.Enabled = this.ql_btn.Enabled = false;
+                this.yesButton.Enabled = this.noButton.Enabled = this.skipButton.Enabled = false;
                 this.title_lb_3.Text = "正在更新...";
             }));
             var list = FindNewVersionFile();
@@ -571,7 +571,7 @@ namespace AutoUpdater
         private IContainer components;
         private Panel progressPanel;
         private Label speed_lb;
-        private Button afile_btn;
+        private Button noButton;
         private PictureBox logoPictureBox;
         private Label title_lb_3;
         private Label title_lb_1;
@@ -585,10 +585,10 @@ namespace AutoUpdater
         private ProgressBar totalProgressBar;
         private Label totalProgressTitleLabel;
         private Label DownFileLabel;
-        private Button qd_btn;
+        private Button yesButton;
         private Label progressLabel;
         private Label fileCountLabel;
-        private Button ql_btn;
+        private Button skipButton;
 
         protected override void Dispose(bool disposing)
         {
@@ -612,7 +612,7 @@ namespace AutoUpdater
             this.fileProgressBar = new ProgressBar();
             this.downloadingTitleLabel = new Label();
             this.speed_lb = new Label();
-            this.afile_btn = new Button();
+            this.noButton = new Button();
             this.title_lb_3 = new Label();
             this.title_lb_1 = new Label();
             this.headerPanel = new Panel();
@@ -620,8 +620,8 @@ namespace AutoUpdater
             this.bottomSplitter = new Splitter();
             this.topSplitter = new Splitter();
             this.buttonPanel = new Panel();
-            this.ql_btn = new Button();
-            this.qd_btn = new Button();
+            this.skipButton = new Button();
+            this.yesButton = new Button();
             this.progressPanel.SuspendLayout();
             this.headerPanel.SuspendLayout();
             ((ISupportInitialize)this.logoPictureBox).BeginInit();
@@ -724,16 +724,16 @@ namespace AutoUpdater
             this.speed_lb.TabIndex = 0;
             this.speed_lb.Text = "";
             // 
-            // afile_btn
+            // noButton
             // 
-            this.afile_btn.DialogResult = DialogResult.Cancel;
-            this.afile_btn.Location = new Point(308, 12);
-            this.afile_btn.Name = "afile_btn";
-            this.afile_btn.Size = new Size(83, 23);
-            this.afile_btn.TabIndex = 1;
-            this.afile_btn.Text = "取消";
-            this.afile_btn.UseVisualStyleBackColor = true;
-            this.afile_btn.Click += new EventHandler(this.noButton_Click);
+            this.noButton.DialogResult = DialogResult.Cancel;
+            this.noButton.Location = new Point(308, 12);
+            this.noButton.Name = "noButton";
+            this.noButton.Size = new Size(83, 23);
+            this.noButton.TabIndex = 1;
+            this.noButton.Text = "取消";
+            this.noButton.UseVisualStyleBackColor = true;
+            this.noButton.Click += new EventHandler(this.noButton_Click);
             // 
             // title_lb_3
             // 
@@ -797,35 +797,35 @@ namespace AutoUpdater
             // 
             // buttonPanel
             // 
-            this.buttonPanel.Controls.Add(this.ql_btn);
-            this.buttonPanel.Controls.Add(this.qd_btn);
-            this.buttonPanel.Controls.Add(this.afile_btn);
+            this.buttonPanel.Controls.Add(this.skipButton);
+            this.buttonPanel.Controls.Add(this.yesButton);
+            this.buttonPanel.Controls.Add(this.noButton);
             this.buttonPanel.Dock = DockStyle.Bottom;
             this.buttonPanel.Location = new Point(0, 144);
             this.buttonPanel.Name = "buttonPanel";
             this.buttonPanel.Size = new Size(506, 44);
             this.buttonPanel.TabIndex = 11;
             // 
-            // ql_btn
+            // skipButton
             // 
-            this.ql_btn.DialogResult = DialogResult.Cancel;
-            this.ql_btn.Location = new Point(406, 12);
-            this.ql_btn.Name = "ql_btn";
-            this.ql_btn.Size = new Size(83, 23);
-            this.ql_btn.TabIndex = 2;
-            this.ql_btn.Text = "跳过";
-            this.ql_btn.UseVisualStyleBackColor = true;
-            this.ql_btn.Click += new EventHandler(this.SkipButton_Click);
+            this.skipButton.DialogResult = DialogResult.Cancel;
+            this.skipButton.Location = new Point(406, 12);
+            this.skipButton.Name = "skipButton";
+            this.skipButton.Size = new Size(83, 23);
+            this.skipButton.TabIndex = 2;
+            this.skipButton.Text = "跳过";
+            this.skipButton.UseVisualStyleBackColor = true;
+            this.skipButton.Click += new EventHandler(this.SkipButton_Click);
             // 
-            // qd_btn
+            // yesButton
             // 
-            this.qd_btn.Location = new Point(215, 12);
-            this.qd_btn.Name = "qd_btn";
-            this.qd_btn.Size = new Size(75, 23);
-            this.qd_btn.TabIndex = 0;
-            this.qd_btn.Text = "确定";
-            this.qd_btn.UseVisualStyleBackColor = true;
-            this.qd_btn.Click += new EventHandler(this.yesButton_Click);
+            this.yesButton.Location = new Point(215, 12);
+            this.yesButton.Name = "yesButton";
+            this.yesButton.Size = new Size(75, 23);
+            this.yesButton.TabIndex = 0;
+            this.yesButton.Text = "确定";
+            this.yesButton.UseVisualStyleBackColor = true;
+            this.yesButton.Click += new EventHandler(this.yesButton_Click);
             // 
             // DownloadConfirm
             // 

@@ -11,14 +11,14 @@ namespace AutoUpdater.AutoUpdateHelper
 
 		public static XDocument xServiceMRoot;
 
-		public static XElement GetaAssembly(XDocument oRoot)
+		public static XElement GetAssembly(XDocument oRoot)
 		{
 			return oRoot.Element(XName.Get("assembly", XmlNamespace.AssemblyV1Namespace));
 		}
 
 		public static string GetVersion(XDocument oRoot)
 		{
-			XElement xElement = GetaAssembly(oRoot).Element(XName.Get("assemblyIdentity", XmlNamespace.AssemblyV1Namespace));
+			XElement xElement = GetAssembly(oRoot).Element(XName.Get("assemblyIdentity", XmlNamespace.AssemblyV1Namespace));
 			return xElement?.Attribute("version")?.Value;
 		}
 
@@ -41,7 +41,7 @@ namespace AutoUpdater.AutoUpdateHelper
 			Dictionary<string, XElement> result = new Dictionary<string, XElement>();
 			if (oRoot != null)
 			{
-				foreach (XElement xElement in GetaAssembly(oRoot).Elements(XName.Get("dependency", XmlNamespace.AssemblyV2Namespace)))
+				foreach (XElement xElement in GetAssembly(oRoot).Elements(XName.Get("dependency", XmlNamespace.AssemblyV2Namespace)))
 				{
 					XElement xElement2 = xElement.Element(XName.Get("dependentAssembly", XmlNamespace.AssemblyV2Namespace));
 					if (xElement2 != null)
@@ -66,7 +66,7 @@ namespace AutoUpdater.AutoUpdateHelper
 			Dictionary<string, XElement> result = new Dictionary<string, XElement>();
 			if (oRoot != null)
 			{
-				foreach (XElement xElement in GetaAssembly(oRoot).Elements(XName.Get("file", XmlNamespace.AssemblyV2Namespace)))
+				foreach (XElement xElement in GetAssembly(oRoot).Elements(XName.Get("file", XmlNamespace.AssemblyV2Namespace)))
 				{
 					string text = xElement?.Attribute("name")?.Value;
 					if (!string.IsNullOrWhiteSpace(text))
