@@ -293,8 +293,8 @@ namespace AutoUpdater
                     Directory.CreateDirectory(childDir);
 
                     //拷贝升级的所有文件
-                    string sourcePath2 = null;
-                    string tartgetPath2 = null;
+                    string sourcePath = null;
+                    string tartgetPath = null;
                  
                     foreach (var item in dependencys)
                     {
@@ -310,17 +310,17 @@ namespace AutoUpdater
                     _serverFileKeys.Remove(ConstStr.GetAppName());
                     foreach (var item in _serverFileKeys)
                     {
-                        sourcePath2     = Path.Combine(ConstStr.AppBaseDirectory, item);
-                        tartgetPath2    = Path.Combine(childDir, item);
+                        sourcePath     = Path.Combine(ConstStr.AppBaseDirectory, item);
+                        tartgetPath    = Path.Combine(childDir, item);
                         //check dir if not root
-                        var parentDir = Path.GetDirectoryName(tartgetPath2);
+                        var parentDir = Path.GetDirectoryName(tartgetPath);
                         if (!Directory.Exists(parentDir))
                         {
                             Directory.CreateDirectory(parentDir);
                         }
-                        if (File.Exists(sourcePath2))
+                        if (File.Exists(sourcePath))
                         {
-                            File.Copy(sourcePath2, tartgetPath2, true);
+                            File.Copy(sourcePath, tartgetPath, true);
                         }
                     }
                     

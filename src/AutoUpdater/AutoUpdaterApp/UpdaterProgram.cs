@@ -40,13 +40,13 @@ namespace AutoUpdaterApp
 			ConstStr.AutoCheckUpdateBaseUrl = ConstStr.AutoCheckUpdateUrl.Substring(0, num + 1);
 			if (ConstStr.UpdateType == 2)
 			{
-				bool flag = ProcessHelper.IsAdministrator();
-				if (!flag)
+				bool hasPermission = ProcessHelper.IsAdministrator();
+				if (!hasPermission)
 				{
-					flag = ProcessHelper.HasOperationPermission(ConstStr.AppBaseDirectory);
+					hasPermission = ProcessHelper.HasOperationPermission(ConstStr.AppBaseDirectory);
 				}
 
-				if (!flag)
+				if (!hasPermission)
 				{
 					System.Diagnostics.ProcessStartInfo procStartInfo = new System.Diagnostics.ProcessStartInfo();
 					procStartInfo.UseShellExecute = true;

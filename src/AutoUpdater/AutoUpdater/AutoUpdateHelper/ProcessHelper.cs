@@ -11,19 +11,19 @@ namespace AutoUpdater.AutoUpdateHelper
     {
         public static void StartSkipMain()
         {
-            string text = ConstStr.AppBaseDirectory + ConstStr.CurrentApplicationInfo.AppFileName;
-            if (File.Exists(text))
+            string appPath = ConstStr.AppBaseDirectory + ConstStr.CurrentApplicationInfo.AppFileName;
+            if (File.Exists(appPath))
             {
-                Process.Start(text, "1");
+                Process.Start(appPath, "1");
             }
         }
 
         public static void StartMain()
         {
-            string text = ConstStr.AppBaseDirectory + ConstStr.CurrentApplicationInfo.AppFileName;
-            if (File.Exists(text))
+            string appPath = ConstStr.AppBaseDirectory + ConstStr.CurrentApplicationInfo.AppFileName;
+            if (File.Exists(appPath))
             {
-                Process.Start(text, "0");
+                Process.Start(appPath, "0");
             }
         }
 
